@@ -58,16 +58,16 @@ public class MovementManagerScript : MonoBehaviour
 
     public void DeleteDwellerFromVault(Guid dwellerGuid)
     {
-        // Acts on the selected dweller. Its name and box are read before it is removed.
+        // Its name and box are read before it is removed.
         _Ref.GuiManagerScript.Initiate_TempInfo("Dweller kicked: " +
-                                        _Ref.DwellerManagerScript.GetDwellerName(_Ref.StateManagerScript.GetSelectedDweller()));
+                                        _Ref.DwellerManagerScript.GetDwellerName(dwellerGuid));
         
-        _Ref.BoxManagerScript.RemoveDwellerFromBox(_Ref.StateManagerScript.GetSelectedDweller(),
-            _Ref.BoxManagerScript.GetBoxWhereDwellerIsIn(_Ref.StateManagerScript.GetSelectedDweller()));
+        _Ref.BoxManagerScript.RemoveDwellerFromBox(dwellerGuid,
+            _Ref.BoxManagerScript.GetBoxWhereDwellerIsIn(dwellerGuid));
 
-        _Ref.DwellerManagerScript.RemoveDweller(_Ref.StateManagerScript.GetSelectedDweller());
+        _Ref.DwellerManagerScript.RemoveDweller(dwellerGuid);
 
-        // Normal clears the selection, so this must run after the selected dweller has been used.
+        // Normal clears the selection and hides the dweller info dialog.
         _Ref.StateManagerScript.SetGameState(Constants.GameStates.Normal);
     }
 
