@@ -322,4 +322,18 @@ public class VaultTests
         Assert.Equal(new[] { (4, 5), (3, 5), (3, 4), (4, 4) }, Cells(_Ref.GridManagerScript.FindPath(new GridIndex(4, 5), new GridIndex(4, 4))));
         Assert.Empty(_Ref.GridManagerScript.FindPath(new GridIndex(0, 5), new GridIndex(7, 0)));
     }
+
+    [Fact]
+    public void TheStartedGameTakesThePlayersActions()
+    {
+        Console.SetIn(new StringReader("BoxManagerScript.ShowPossibleBoxPositions Size1\nclick 6 15\n"
+            + "MovementManagerScript.AssignNewDwellerToEntranceBox\nwait 6\nBoxManagerScript.GetBoxVaultEntrance\nscreen\nbogus\n"));
+
+        string output = Output(Program.Main);
+
+        Assert.Matches("\n([-0-9a-f]{36})\n[\\s\\S]*BoxType=Entrance BoxSize=Size2 BoxGuid=\\1", output);
+        Assert.Contains("RoomSize1(Clone) (6.0, 15.0, 0.0)\n    BoxScript: BoxType=Room BoxSize=Size1", output);
+        Assert.Matches("Dweller [-0-9a-f]+ \\(0.0, 15.0, -1.0\\)", output);
+        Assert.Contains("Can't do 'bogus'", output);
+    }
 }
