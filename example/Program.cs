@@ -34,7 +34,7 @@ public static class Program
     {
         if (words.Length == 0) return;
         if (words[0] == "click" && words.Length == 3) Click(Number(words[1]), Number(words[2]));
-        else if (words[0] == "wait" && words.Length == 2) Wait(Number(words[1]));
+        else if (words[0] == "wait" && words.Length == 2) VaultScene.Wait(Number(words[1]));
         else if (words[0] == "screen" && words.Length == 1) Screen();
         else if (words[0].Contains('.')) UiEvent(words[0], words.Skip(1).ToArray());
         else throw new ArgumentException("unknown action; use click X Y, Script.Method args, wait SECONDS or screen");
@@ -54,11 +54,6 @@ public static class Program
                 BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null));
         if (target == null) throw new ArgumentException("nothing to click there");
         target.SendMessage("OnMouseUp");
-    }
-
-    private static void Wait(float seconds)
-    {
-        for (float t = 0f; t < seconds; t += VaultScene.FrameTime) Engine.RunFrame(VaultScene.FrameTime);
     }
 
     // a UI event, as a button wired in the scene calls a public method of a script

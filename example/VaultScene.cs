@@ -77,4 +77,10 @@ public static class VaultScene
         Engine.RunFrame(FrameTime);
         return refs;
     }
+
+    // runs frames for that long
+    public static void Wait(float seconds)
+    {
+        for (float t = 0f; t < seconds; t += FrameTime) Engine.RunFrame(FrameTime);
+    }
 }

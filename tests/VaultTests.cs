@@ -25,11 +25,6 @@ public class VaultTests
         Engine.RunFrame(VaultScene.FrameTime);
     }
 
-    private static void Wait(float seconds)
-    {
-        for (float t = 0f; t < seconds; t += VaultScene.FrameTime) Frame();
-    }
-
     private static string Output(Action action)
     {
         TextWriter console = Console.Out;
@@ -92,7 +87,7 @@ public class VaultTests
     private Guid NewDweller()
     {
         _Ref.MovementManagerScript.AssignNewDwellerToEntranceBox();
-        Wait(6f);
+        VaultScene.Wait(6f);
         return Dwellers().Last();
     }
 
@@ -206,9 +201,9 @@ public class VaultTests
         Assert.Equal("New Dweller incoming: " + _Ref.DwellerManagerScript.GetDwellerName(first), TempInfo());
         Assert.Equal(_Entrance, _Ref.BoxManagerScript.GetBoxWhereDwellerIsIn(first));
         Assert.Equal(Constants.ManInitialPath[0], Position(first));
-        Wait(1f);
+        VaultScene.Wait(1f);
         Assert.Equal(-9f, Position(first).x, 1);
-        Wait(5f);
+        VaultScene.Wait(5f);
         Assert.Equal(new Vector3(0f, 15f, -1f), Position(first));
 
         _Ref.MovementManagerScript.AssignNewDwellerToEntranceBox();
@@ -253,10 +248,10 @@ public class VaultTests
         Guid first = NewDweller();
         Guid second = NewDweller();
         _Ref.MovementManagerScript.AssignDwellerToNewBox(first, room);
-        Wait(3f);
+        VaultScene.Wait(3f);
 
         _Ref.MovementManagerScript.AssignDwellerToNewBox(second, room);
-        Wait(3f);
+        VaultScene.Wait(3f);
 
         Assert.Equal(room, _Ref.BoxManagerScript.GetBoxWhereDwellerIsIn(second));
         Assert.Equal(_Entrance, _Ref.BoxManagerScript.GetBoxWhereDwellerIsIn(first));
@@ -299,9 +294,9 @@ public class VaultTests
 
         output = Output(() => _Ref.GuiManagerScript.Initiate_TempInfo("Hello"));
         Assert.Contains("DM-CGS-18 (1) plays", output);
-        Wait(2.5f);
+        VaultScene.Wait(2.5f);
         Assert.Equal("Hello", TempInfo());
-        Wait(1f);
+        VaultScene.Wait(1f);
         Assert.Null(TempInfo());
     }
 
