@@ -86,10 +86,9 @@ public static class Program
             Console.WriteLine(go.name + " " + go.transform.position);
             foreach (Component component in go.GetComponents<Component>())
             {
-                string fields = string.Join(" ", component.GetType().GetFields()
-                    .Where(f => !(f.GetValue(component) is UnityEngine.Object))
-                    .Select(f => f.Name + "=" + Show(f.GetValue(component))));
-                if (component is Text) fields = "\"" + ((Text)component).text + "\"";
+                string fields = component is Text ? "\"" + ((Text)component).text + "\"" : string.Join(" ",
+                    component.GetType().GetFields().Select(f => (f.Name, Value: f.GetValue(component)))
+                        .Where(f => !(f.Value is UnityEngine.Object)).Select(f => f.Name + "=" + Show(f.Value)));
                 if (fields.Length > 0) Console.WriteLine("    " + component.GetType().Name + ": " + fields);
             }
         }

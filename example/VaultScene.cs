@@ -61,8 +61,9 @@ public static class VaultScene
             foreach (Constants.BoxSize size in Enum.GetValues(typeof(Constants.BoxSize)))
             {
                 GameObject box = new GameObject(Constants.BoxModelNamesType[(int)type] + Constants.BoxModelNamesSize[(int)size]);
-                box.AddComponent<BoxScript>().BoxType = type;
-                box.GetComponent<BoxScript>().BoxSize = size;
+                BoxScript boxScript = box.AddComponent<BoxScript>();
+                boxScript.BoxType = type;
+                boxScript.BoxSize = size;
                 Resources.Store(box);
             }
         }
