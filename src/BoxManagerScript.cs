@@ -218,23 +218,20 @@ public class BoxManagerScript : MonoBehaviour
             BoxScript tempBox = entry.Value.GetComponent<BoxScript>();
 
             // get free spots on the left and right sides
-            if ((int)size != 0 || (int)tempBox.BoxSize != 0)
+            // get left spot
+            GridIndex leftSpot = tempBox.GetLeftMostPosIndex().GetLeft();
+            // The left spot is shifted size+1 cells left so the new box's right edge touches
+            // this box; e.g. Size index 2 starting at x=5 gives x=2.
+            for (int i = 0; i < (int)size; i++)
             {
-                // get left spot
-                GridIndex leftSpot = tempBox.GetLeftMostPosIndex().GetLeft();
-                // The left spot is shifted size+1 cells left so the new box's right edge touches
-                // this box; e.g. Size index 2 starting at x=5 gives x=2.
-                for (int i = 0; i < (int)size; i++)
-                {
-                    leftSpot = leftSpot.GetLeft();
-                }
-                if (_Ref.GridManagerScript.CheckForFreeGrid(leftSpot, size)) tempList.Add(leftSpot);
-
-
-                // get right spot
-                GridIndex rightSpot = tempBox.GetRightMostPosIndex().GetRight();
-                if (_Ref.GridManagerScript.CheckForFreeGrid(rightSpot, size)) tempList.Add(rightSpot);
+                leftSpot = leftSpot.GetLeft();
             }
+            if (_Ref.GridManagerScript.CheckForFreeGrid(leftSpot, size)) tempList.Add(leftSpot);
+
+
+            // get right spot
+            GridIndex rightSpot = tempBox.GetRightMostPosIndex().GetRight();
+            if (_Ref.GridManagerScript.CheckForFreeGrid(rightSpot, size)) tempList.Add(rightSpot);
 
             // if new box is single sized and tempBox is, too, then add vertical available spots too
             if (((int)size == 0) && ((int)tempBox.BoxSize == 0))

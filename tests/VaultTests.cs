@@ -124,7 +124,7 @@ public class VaultTests
         Assert.Equal(new[] { "Size3 2,3", "Size3 2,5" }, Markers());
 
         _Ref.BoxManagerScript.ShowPossibleBoxPositions(Constants.BoxSize.Size1);
-        Assert.Equal(new[] { "Size1 2,5", "Size1 5,2", "Size1 5,4" }, Markers());
+        Assert.Equal(new[] { "Size1 2,5", "Size1 4,3", "Size1 5,2", "Size1 5,4", "Size1 6,3" }, Markers());
     }
 
     [Fact]
