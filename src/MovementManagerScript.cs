@@ -128,13 +128,15 @@ public class MovementManagerScript : MonoBehaviour
             return; // no swappedDweller
         }
 
-        // The displaced dweller takes the start box and walks the mover's route in reverse.
+        // The displaced dweller takes the start box and walks from its old cell to the slot it gets
+        // there.
         var bAssignedSwappedDweller = _Ref.BoxManagerScript.AssignDwellerToBox(swappedDwellerGuid, boxGuidStart);
 
         if (!bAssignedSwappedDweller) return; // no space
         // path calculated
         var gridListSwappedDweller =
-            _Ref.GridManagerScript.FindPath(gridEndDweller, gridIndexStart);
+            _Ref.GridManagerScript.FindPath(gridEndDweller,
+                _Ref.BoxManagerScript.GetDwellerIndexPositionInBox(swappedDwellerGuid, boxGuidStart));
 
         var rectListSwappedDweller = CreateMovementPathFromGridIndicesList(gridListSwappedDweller);
 

@@ -256,7 +256,7 @@ public class VaultTests
         Assert.Equal(room, _Ref.BoxManagerScript.GetBoxWhereDwellerIsIn(second));
         Assert.Equal(_Entrance, _Ref.BoxManagerScript.GetBoxWhereDwellerIsIn(first));
         Assert.Equal(new Vector3(6f, 15f, -1f), Position(second));
-        Assert.Equal(new Vector3(3f, 15f, -1f), Position(first));
+        Assert.Equal(new Vector3(0f, 15f, -1f), Position(first));
     }
 
     [Fact]
