@@ -440,8 +440,8 @@ public class BoxManagerScript : MonoBehaviour
         // vault entrance has a special info text
         if (IsBoxVaultEntrance(boxGuid)) return Constants.BoxTypeEntranceInfoText;
 
-        // The info text is picked by size, not by BoxType.
-        int boxType = (int)_BoxList[boxGuid].GetComponent<BoxScript>().BoxSize;
+        // The info text is picked by BoxType.
+        int boxType = (int)_BoxList[boxGuid].GetComponent<BoxScript>().BoxType;
         return Constants.BoxTypeInfoTexts[boxType];
     }
 }

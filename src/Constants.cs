@@ -35,11 +35,11 @@ public static class Constants
     public static readonly GridIndex VaultEntrancePositionIndex = new GridIndex(0, GridSizeY - 1);
 
     public const string BoxTypeEntranceInfoText = "Vault entrance: new dwellers arrive here.";
+    // one text per BoxType, in enum order
     public static readonly string[] BoxTypeInfoTexts =
     {
-        "Single room: one dweller, connects up and down.",
-        "Double room: two dwellers.",
-        "Triple room: three dwellers."
+        BoxTypeEntranceInfoText,
+        "Room: one dweller per cell."
     };
 
     // dwellers stand in front of a room and pass behind it when changing rows

@@ -156,7 +156,7 @@ public class VaultTests
         _Ref.StateManagerScript.SetGameState(Constants.GameStates.SelRoom, room);
         Assert.Null(GameObject.Find(Constants.BoxSelectorNames[1]));
         Assert.Equal(new Vector3(6f, 15f, 0f), GameObject.Find(Constants.BoxSelectorNames[0]).transform.position);
-        Assert.Equal(Constants.BoxTypeInfoTexts[0], _Ref.GuiManagerScript.RoomInfoDlgText.text);
+        Assert.Equal(Constants.BoxTypeInfoTexts[(int)Constants.BoxType.Room], _Ref.GuiManagerScript.RoomInfoDlgText.text);
 
         _Ref.BoxManagerScript.HighlightBox(room);
         Assert.Equal(new Vector3(6f, 15f, 0f), GameObject.Find(Constants.BoxHighlighterNames[0]).transform.position);
