@@ -234,7 +234,7 @@ public class BoxManagerScript : MonoBehaviour
             if (_Ref.GridManagerScript.CheckForFreeGrid(rightSpot, size)) tempList.Add(rightSpot);
 
             // if new box is single sized and tempBox is, too, then add vertical available spots too
-            if (((int)size == 0) && ((int)tempBox.BoxSize == 0))
+            if (size == Constants.BoxSize.Size1 && tempBox.BoxSize == Constants.BoxSize.Size1)
             {
                 // get above spot
                 GridIndex aboveSpot = tempBox.PosIndex.GetAbove();
@@ -317,7 +317,7 @@ public class BoxManagerScript : MonoBehaviour
     public Guid GetLinkedBoxAbove(Guid boxGuid)
     {
         // only single size rooms can link vertically
-        if ((int)_BoxList[boxGuid].GetComponent<BoxScript>().BoxSize != 0) return Guid.Empty;
+        if (_BoxList[boxGuid].GetComponent<BoxScript>().BoxSize != Constants.BoxSize.Size1) return Guid.Empty;
 
         GridIndex abovePosIndex = _BoxList[boxGuid].GetComponent<BoxScript>().GetLeftMostPosIndex().GetAbove();
         return GetBoxOnPosIndex(abovePosIndex);
@@ -326,7 +326,7 @@ public class BoxManagerScript : MonoBehaviour
     public Guid GetLinkedBoxBelow(Guid boxGuid)
     {
         // only single size rooms can link vertically
-        if ((int)_BoxList[boxGuid].GetComponent<BoxScript>().BoxSize != 0) return Guid.Empty;
+        if (_BoxList[boxGuid].GetComponent<BoxScript>().BoxSize != Constants.BoxSize.Size1) return Guid.Empty;
 
         GridIndex belowPosIndex = _BoxList[boxGuid].GetComponent<BoxScript>().GetLeftMostPosIndex().GetBelow();
         return GetBoxOnPosIndex(belowPosIndex);

@@ -102,7 +102,7 @@ public class BoxScript : MonoBehaviour
         }
 
         // up/down moves are added for single size rooms only
-        if ((int)BoxSize != (int)(Constants.BoxSize.Size1)) return;
+        if (BoxSize != Constants.BoxSize.Size1) return;
         // is there a box above the left grid tile? if so then add a move
         GridIndex topEdge = CoveredIndices[0].GetAbove();
         // The cell above may be occupied by something that is not a single-size box, which gets no
@@ -154,7 +154,7 @@ public class BoxScript : MonoBehaviour
         }
 
         // up/down moves exist for single size rooms only
-        if ((int)BoxSize != (int)(Constants.BoxSize.Size1)) return;
+        if (BoxSize != Constants.BoxSize.Size1) return;
         // is there a box above the left grid tile? if so then remove its move
         GridIndex topEdge = CoveredIndices[0].GetAbove();
         if (topEdge.IsValid() && !_Ref.GridManagerScript.CheckForFreeGrid(topEdge, Constants.BoxSize.Size1))
