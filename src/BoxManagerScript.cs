@@ -293,7 +293,7 @@ public class BoxManagerScript : MonoBehaviour
         if (!posIndex.IsValid()) return Guid.Empty;
 
         // get box guid via grid lookup
-        return _Ref.GridManagerScript.GetBoxGuidAtGridPosition(new GridIndex(posIndex));
+        return _Ref.GridManagerScript.GetBoxGuidAtGridPosition(posIndex);
     }
 
     /// <summary>
@@ -378,16 +378,14 @@ public class BoxManagerScript : MonoBehaviour
     {
         if (!_BoxList.ContainsKey(boxGuid)) return Guid.Empty;
 
-        Guid oldDwellerGuid = _BoxList[boxGuid].GetComponent<BoxScript>().ExchangeDweller(newDwellerGuid);
-        return oldDwellerGuid;
+        return _BoxList[boxGuid].GetComponent<BoxScript>().ExchangeDweller(newDwellerGuid);
     }
 
     public bool AssignDwellerToBox(Guid newDwellerGuid, Guid boxGuid)
     {
         if (!_BoxList.ContainsKey(boxGuid)) return false;
 
-        bool success = _BoxList[boxGuid].GetComponent<BoxScript>().AssignNewDweller(newDwellerGuid);
-        return success;
+        return _BoxList[boxGuid].GetComponent<BoxScript>().AssignNewDweller(newDwellerGuid);
     }
 
     public void RemoveDwellerFromBox(Guid dwellerGuid, Guid boxGuid)
@@ -421,16 +419,14 @@ public class BoxManagerScript : MonoBehaviour
     {
         if (!_BoxList.ContainsKey(boxGuid)) return new Vector3();
 
-        Vector3 dwellerPos = _BoxList[boxGuid].GetComponent<BoxScript>().GetDwellerStandardPosition(dwellerGuid);
-        return dwellerPos;
+        return _BoxList[boxGuid].GetComponent<BoxScript>().GetDwellerStandardPosition(dwellerGuid);
     }
 
     public GridIndex GetDwellerIndexPositionInBox(Guid dwellerGuid, Guid boxGuid)
     {
         if (!_BoxList.ContainsKey(boxGuid)) return new GridIndex();
 
-        GridIndex index = _BoxList[boxGuid].GetComponent<BoxScript>().GetDwellerStandardIndexPosition(dwellerGuid);
-        return index;
+        return _BoxList[boxGuid].GetComponent<BoxScript>().GetDwellerStandardIndexPosition(dwellerGuid);
     }
 
     public string GetBoxInfoText(Guid boxGuid)
@@ -441,7 +437,6 @@ public class BoxManagerScript : MonoBehaviour
         if (IsBoxVaultEntrance(boxGuid)) return Constants.BoxTypeEntranceInfoText;
 
         // The info text is picked by BoxType.
-        int boxType = (int)_BoxList[boxGuid].GetComponent<BoxScript>().BoxType;
-        return Constants.BoxTypeInfoTexts[boxType];
+        return Constants.BoxTypeInfoTexts[(int)_BoxList[boxGuid].GetComponent<BoxScript>().BoxType];
     }
 }

@@ -197,8 +197,7 @@ public class BoxScript : MonoBehaviour
     /// </summary>
     public bool IsMyPosIndex(GridIndex posIndex)
     {
-        var iterations = ((int)BoxSize + 1);
-        for (int x = 0; x < iterations; x++)
+        for (int x = 0; x < ((int)BoxSize + 1); x++)
         {
             if (CoveredIndices[x] == posIndex) return true;
         }
