@@ -267,11 +267,9 @@ public class BoxManagerScript : MonoBehaviour
 
     private bool IsBoxVaultEntrance(Guid boxGuid)
     {
-        // The entrance is recognised by its left-most index being column 0 on the last row, not by
-        // its type.
-        GridIndex entrance = new GridIndex(0, Constants.GridSizeY - 1);
-
-        if (_BoxList[boxGuid].GetComponent<BoxScript>().GetLeftMostPosIndex() == entrance)
+        // The entrance is recognised by its left-most index being the entrance position (column 0
+        // on the last row), not by its type.
+        if (_BoxList[boxGuid].GetComponent<BoxScript>().GetLeftMostPosIndex() == Constants.VaultEntrancePositionIndex)
         {
             return true;
         }
@@ -281,7 +279,7 @@ public class BoxManagerScript : MonoBehaviour
 
     public Guid GetBoxVaultEntrance()
     {
-        return _Ref.GridManagerScript.GetBoxGuidAtGridPosition(new GridIndex(0, Constants.GridSizeY - 1));
+        return _Ref.GridManagerScript.GetBoxGuidAtGridPosition(Constants.VaultEntrancePositionIndex);
     }
 
     /// <summary>
